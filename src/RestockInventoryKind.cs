@@ -1,0 +1,8 @@
+namespace ChestFlow.Core;
+
+internal enum RestockInventoryKind
+{
+    Player,
+    GearSlotsQuick,
+    GearSlotsAmmo
+}
